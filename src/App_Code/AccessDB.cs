@@ -1,0 +1,6 @@
+using System.Configuration;
+
+public class AccessDB
+{
+    public DBManager dbManager = new DBManager(ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
+}
