@@ -129,7 +129,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
                 {
                     dbobj.dbManager.Open();
                     dbobj.dbManager.CreateParameters(6);
-                    dbobj.dbManager.AddParameters(0, "@flag", 4, ParameterDirection.Input, 0);
+                    dbobj.dbManager.AddParameters(0, "@flag", 5, ParameterDirection.Input, 0);
                     dbobj.dbManager.AddParameters(1, "@DataTypeId", intDataTypeId, ParameterDirection.Input, 0);
                     dbobj.dbManager.AddParameters(2, "@DataTypeNm", "temp", ParameterDirection.Input, 0);
                     dbobj.dbManager.AddParameters(3, "@ResultId", "inoutparam", ParameterDirection.Output, 150);
