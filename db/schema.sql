@@ -27,7 +27,7 @@ CREATE TABLE tbAuditData (
 
 DELIMITER //
 DROP PROCEDURE IF EXISTS sp_tbDataType //
-CREATE PROCEDURE sp_tbDataType(IN flag INT, IN DataTypeId INT, IN DataTypeNm VARCHAR(150),
+CREATE PROCEDURE sp_tbDataType(IN flag INT, IN DataTypeId INT, IN DataTypeNm VARCHAR(150), IN DataTypeDescription VARCHAR(500),
     OUT ResultId VARCHAR(150), OUT OutParaID VARCHAR(150), OUT OutParaTable VARCHAR(150))
 BEGIN
     SET OutParaID = DataTypeId, OutParaTable = 'tbDataType';
@@ -35,7 +35,7 @@ BEGIN
         IF EXISTS (SELECT 1 FROM tbDataType t WHERE t.DataTypeNm = DataTypeNm) THEN
             SET ResultId = '2';
         ELSE
-            INSERT INTO tbDataType (DataTypeNm) VALUES (DataTypeNm);
+            INSERT INTO tbDataType (DataTypeNm, DataTypeDescription) VALUES (DataTypeNm, DataTypeDescription);
             SET ResultId = '1', OutParaID = LAST_INSERT_ID();
         END IF;
     ELSEIF flag = 2 THEN
@@ -43,7 +43,7 @@ BEGIN
     ELSEIF flag = 3 THEN
         SELECT t.DataTypeId, t.DataTypeNm, t.DataTypeDescription FROM tbDataType t WHERE t.DataTypeId = DataTypeId;
     ELSEIF flag = 4 THEN
-        UPDATE tbDataType t SET t.DataTypeNm = DataTypeNm WHERE t.DataTypeId = DataTypeId;
+        UPDATE tbDataType t SET t.DataTypeNm = DataTypeNm, t.DataTypeDescription = DataTypeDescription WHERE t.DataTypeId = DataTypeId;
         SET ResultId = '1';
     ELSEIF flag = 5 THEN
         DELETE FROM tbDataType WHERE tbDataType.DataTypeId = DataTypeId;

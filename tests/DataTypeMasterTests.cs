@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using MySqlConnector;
 using Xunit;
@@ -6,7 +7,7 @@ public class DataTypeMasterTests
 {
     private const string MasterPage = "MasterForms/frmDataTypeMaster.aspx";
 
-    private static async Task<string> Sql(string sql)
+    internal static async Task<string> Sql(string sql)
     {
         using var connection = new MySqlConnection("Server=127.0.0.1;Database=enterprise;User ID=enterprise;Password=enterprise");
         await connection.OpenAsync();
@@ -82,10 +83,14 @@ public class DataTypeMasterTests
     public async Task SaveStoresTheNameAndAuditsIt()
     {
         var browser = await SignedInWith();
-        await browser.Post(new() { ["txtDataType"] = "Currency", ["btnSaveDataType"] = "Save" });
+        await browser.Post(new() { ["txtDataType"] = "Currency", ["txtDescription"] = "Money", ["btnSaveDataType"] = "Save" });
         Assert.Contains("alert('Record Saved Successfully. ')", browser.Html);
         Assert.Equal(new[] { "Currency" }, Names(browser));
+        Assert.Contains("<td>Money</td>", browser.Html);
         Assert.Equal($"1 0 {await Id("Currency")} tbDataType 0 Received", await AuditRows());
+        // the time of the change, on the 24-hour clock
+        var actionDate = DateTime.ParseExact(await Sql("SELECT ActionDate FROM tbAuditData"), "MM/dd/yy HH:mm", CultureInfo.InvariantCulture);
+        Assert.InRange(DateTime.Now - actionDate, TimeSpan.Zero, TimeSpan.FromMinutes(2));
     }
 
     [Fact]
@@ -96,6 +101,9 @@ public class DataTypeMasterTests
         Assert.Contains("alert('DataType Already Exist! ')", browser.Html);
         Assert.Equal("1", await Sql("SELECT COUNT(*) FROM tbDataType"));
         Assert.Equal("", await AuditRows());
+
+        await browser.Post(new() { ["txtDataType"] = new string('X', 151), ["btnSaveDataType"] = "Save" });
+        Assert.Contains("alert('Record Not Saved. ')", browser.Html);
     }
 
     [Fact]
@@ -107,10 +115,15 @@ public class DataTypeMasterTests
         Assert.Contains("value=\"Date\" name=\"txtUpdateDataType\"", browser.Html);
         Assert.Equal(2, Regex.Matches(browser.Html, "getElementById\\('pnlUpdateDataType'\\).style.display='block'").Count);
 
-        await browser.Post(new() { ["txtUpdateDataType"] = "DateTime", ["btnUpdateDataType"] = "Update" });
+        await browser.Post(new() { ["txtUpdateDataType"] = "DateTime", ["txtUpdateDesc"] = "Day and time", ["btnUpdateDataType"] = "Update" });
         Assert.Contains("alert('Record Updated Successfully. ')", browser.Html);
         Assert.Equal(new[] { "DateTime" }, Names(browser));
+        Assert.Contains("<td>Day and time</td>", browser.Html);
         Assert.Equal($"1 1 {id} tbDataType 1 Received", await AuditRows());
+
+        await browser.Post(new() { ["__EVENTTARGET"] = Row(browser, "DateTime") + "$lnkbtnDataTypeName" });
+        await browser.Post(new() { ["txtUpdateDataType"] = new string('X', 151), ["btnUpdateDataType"] = "Update" });
+        Assert.Contains("alert('Record Not Updated. ')", browser.Html);
     }
 
     [Fact]

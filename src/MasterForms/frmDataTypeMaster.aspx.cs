@@ -44,13 +44,14 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
 
             DataSet dsetShowData = new DataSet();
             dbobj.dbManager.Open();
-            dbobj.dbManager.CreateParameters(6);
+            dbobj.dbManager.CreateParameters(7);
             dbobj.dbManager.AddParameters(0, "@flag", 2, ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(1, "@DataTypeId", 0, ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(2, "@DataTypeNm", "temp", ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(3, "@ResultId", "inoutparam", ParameterDirection.Output, 150);
             dbobj.dbManager.AddParameters(4, "@OutParaID", "inoutparam", ParameterDirection.Output , 150);
             dbobj.dbManager.AddParameters(5, "@OutParaTable", "inoutparam", ParameterDirection.Output , 150);
+            dbobj.dbManager.AddParameters(6, "@DataTypeDescription", "", ParameterDirection.Input, 0);
             dsetShowData = dbobj.dbManager.ExecuteDataSet(CommandType.StoredProcedure, "sp_tbDataType");
             if (dsetShowData.Tables.Count != 0)
             {
@@ -128,13 +129,14 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
                 try
                 {
                     dbobj.dbManager.Open();
-                    dbobj.dbManager.CreateParameters(6);
+                    dbobj.dbManager.CreateParameters(7);
                     dbobj.dbManager.AddParameters(0, "@flag", 5, ParameterDirection.Input, 0);
                     dbobj.dbManager.AddParameters(1, "@DataTypeId", intDataTypeId, ParameterDirection.Input, 0);
                     dbobj.dbManager.AddParameters(2, "@DataTypeNm", "temp", ParameterDirection.Input, 0);
                     dbobj.dbManager.AddParameters(3, "@ResultId", "inoutparam", ParameterDirection.Output, 150);
                     dbobj.dbManager.AddParameters(4, "@OutParaID", "inoutparam", ParameterDirection.Output , 150);
                     dbobj.dbManager.AddParameters(5, "@OutParaTable", "inoutparam", ParameterDirection.Output , 150);                    
+                    dbobj.dbManager.AddParameters(6, "@DataTypeDescription", "", ParameterDirection.Input, 0);
                     dbobj.dbManager.ExecuteNonQuery(CommandType.StoredProcedure, "sp_tbDataType");
 
                     if (dbobj.dbManager.Parameters[3].Value.ToString().Trim() == "0")
@@ -151,7 +153,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
 
                         clsFunction clsFunctiong = new clsFunction();
                         DateTime currentTime = DateTime.Now;
-                        String strDate = currentTime.ToString("MM/dd/yy hh:mm");
+                        String strDate = currentTime.ToString("MM/dd/yy HH:mm");
                         clsFunctiong.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.OtherItems), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Deleted), "Deleted");
 
                     }
@@ -198,13 +200,14 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
         {
             DataSet dsetShowData = new DataSet();
             dbobj.dbManager.Open();
-            dbobj.dbManager.CreateParameters(6);
+            dbobj.dbManager.CreateParameters(7);
             dbobj.dbManager.AddParameters(0, "@flag", 3, ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(1, "@DataTypeId", DataTypeId, ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(2, "@DataTypeNm", "", ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(3, "@ResultId", "inoutparam", ParameterDirection.Output, 150);
             dbobj.dbManager.AddParameters(4, "@OutParaID", "inoutparam", ParameterDirection.Output , 150);
             dbobj.dbManager.AddParameters(5, "@OutParaTable", "inoutparam", ParameterDirection.Output , 150);
+            dbobj.dbManager.AddParameters(6, "@DataTypeDescription", "", ParameterDirection.Input, 0);
             dsetShowData = dbobj.dbManager.ExecuteDataSet(CommandType.StoredProcedure, "sp_tbDataType");
             if (dsetShowData.Tables.Count != 0 && dsetShowData.Tables[0].Rows.Count != 0)
             {
@@ -236,13 +239,14 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
         try
         {
             dbobj.dbManager.Open();
-            dbobj.dbManager.CreateParameters(6);
+            dbobj.dbManager.CreateParameters(7);
             dbobj.dbManager.AddParameters(0, "@flag", 1, ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(1, "@DataTypeId", 0, ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(2, "@DataTypeNm", txtDataType.Text.Trim(), ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(3, "@ResultId", "inoutparam", ParameterDirection.Output, 150);
             dbobj.dbManager.AddParameters(4, "@OutParaID", "inoutparam", ParameterDirection.Output, 150);
             dbobj.dbManager.AddParameters(5, "@OutParaTable", "inoutparam", ParameterDirection.Output, 150);
+            dbobj.dbManager.AddParameters(6, "@DataTypeDescription", txtDescription.Text.Trim(), ParameterDirection.Input, 0);
             dbobj.dbManager.ExecuteNonQuery(CommandType.StoredProcedure, "sp_tbDataType");
 
             if (dbobj.dbManager.Parameters[3].Value.ToString().Trim() == "1")
@@ -259,7 +263,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
 
                 clsFunction clsFunctiong = new clsFunction();
                 DateTime currentTime = DateTime.Now;
-                String strDate = currentTime.ToString("MM/dd/yy hh:mm");
+                String strDate = currentTime.ToString("MM/dd/yy HH:mm");
                 clsFunctiong.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.DataTypes ), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.New), "Received");
                 pnlNewDataType.Style.Add("display", "none");
                 pnlUpdateDataType.Style.Add("display", "none");
@@ -283,7 +287,9 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
         }
         catch (Exception)
         {
-           
+            strMessage = "Record Not Saved. ";
+            MessageText = "<script language=\"javascript\">alert('" + strMessage + "'); </script>";
+            System.Web.UI.ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "UserMessage", MessageText, false);
         }
         finally
         {
@@ -301,13 +307,14 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
         try
         {           
             dbobj.dbManager.Open();
-            dbobj.dbManager.CreateParameters(6);
+            dbobj.dbManager.CreateParameters(7);
             dbobj.dbManager.AddParameters(0, "@flag", 4, ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(1, "@DataTypeId", Convert.ToInt32(ViewState["DataTypeId"]), ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(2, "@DataTypeNm", txtUpdateDataType.Text.Trim(), ParameterDirection.Input, 0);
             dbobj.dbManager.AddParameters(3, "@ResultId", "inoutparam", ParameterDirection.Output, 150);
             dbobj.dbManager.AddParameters(4, "@OutParaID", "inoutparam", ParameterDirection.Output, 150);
             dbobj.dbManager.AddParameters(5, "@OutParaTable", "inoutparam", ParameterDirection.Output, 150);
+            dbobj.dbManager.AddParameters(6, "@DataTypeDescription", txtUpdateDesc.Text.Trim(), ParameterDirection.Input, 0);
             dbobj.dbManager.ExecuteNonQuery(CommandType.StoredProcedure, "sp_tbDataType");
 
             string strMessage = string.Empty;
@@ -326,7 +333,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
 
                 clsFunction clsFunctiong = new clsFunction();
                 DateTime currentTime = DateTime.Now;
-                String strDate = currentTime.ToString("MM/dd/yy hh:mm");
+                String strDate = currentTime.ToString("MM/dd/yy HH:mm");
                 clsFunctiong.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.Location), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Update), "Received");
                 ViewState["DataTypeId"] = "";
                 dbobj.dbManager.CommitTransaction();
@@ -345,7 +352,9 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
         }
         catch (Exception)
         {
-           
+            string strMessage = "Record Not Updated. ";
+            string MessageText = "<script language=\"javascript\">alert('" + strMessage + "'); </script>";
+            System.Web.UI.ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "UserMessage", MessageText, false);
         }
         finally
         {
