@@ -3,10 +3,10 @@ DROP TABLE IF EXISTS tbUser, tbDataType, tbAuditData;
 CREATE TABLE tbUser (
     UserId INT AUTO_INCREMENT PRIMARY KEY,
     UserName VARCHAR(50) NOT NULL UNIQUE,
-    UserPassword VARCHAR(50) NOT NULL,
+    UserPassword VARCHAR(100) NOT NULL, -- Base64 salt:hash, PBKDF2-SHA256 of 10000 rounds
     UserRole VARCHAR(20) NOT NULL
 );
-INSERT INTO tbUser (UserName, UserPassword, UserRole) VALUES ('admin', 'admin123', 'Admin');
+INSERT INTO tbUser (UserName, UserPassword, UserRole) VALUES ('admin', 'g/JYzo/y39xW1z8qmeHx4Q==:j6pH1g0o5TIjBFdCNa/SVuQDV6hwO642SlK1T+Ub5Zo=', 'Admin');
 
 CREATE TABLE tbDataType (
     DataTypeId INT AUTO_INCREMENT PRIMARY KEY,

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Security.Cryptography;
 
 public partial class frmLogin : System.Web.UI.Page
 {
@@ -11,17 +12,16 @@ public partial class frmLogin : System.Web.UI.Page
         try
         {
             dbobj.dbManager.Open();
-            dbobj.dbManager.CreateParameters(2);
+            dbobj.dbManager.CreateParameters(1);
             dbobj.dbManager.AddParameters(0, "@UserName", txtUserName.Text.Trim(), ParameterDirection.Input, 0);
-            dbobj.dbManager.AddParameters(1, "@UserPassword", txtPassword.Text, ParameterDirection.Input, 0);
-            dsetUser = dbobj.dbManager.ExecuteDataSet(CommandType.Text, "SELECT UserId, UserRole FROM tbUser WHERE UserName = @UserName AND UserPassword = @UserPassword");
+            dsetUser = dbobj.dbManager.ExecuteDataSet(CommandType.Text, "SELECT UserId, UserRole, UserPassword FROM tbUser WHERE UserName = @UserName");
         }
         finally
         {
             dbobj.dbManager.Dispose();
         }
 
-        if (dsetUser.Tables[0].Rows.Count == 0)
+        if (dsetUser.Tables[0].Rows.Count == 0 || !PasswordMatches(txtPassword.Text, dsetUser.Tables[0].Rows[0]["UserPassword"].ToString()))
         {
             lblMessage.Text = "Invalid user name or password.";
             return;
@@ -29,5 +29,13 @@ public partial class frmLogin : System.Web.UI.Page
         Session["UserId"] = dsetUser.Tables[0].Rows[0]["UserId"];
         Session["UserRole"] = dsetUser.Tables[0].Rows[0]["UserRole"];
         Response.Redirect("~/MasterForms/frmDataTypeMaster.aspx");
+    }
+
+    // UserPassword holds the salt and the PBKDF2-SHA256 hash of the password, both Base64, as salt:hash.
+    private static bool PasswordMatches(string password, string stored)
+    {
+        string[] saltAndHash = stored.Split(':');
+        byte[] hash = new Rfc2898DeriveBytes(password, Convert.FromBase64String(saltAndHash[0]), 10000, HashAlgorithmName.SHA256).GetBytes(32);
+        return Convert.ToBase64String(hash) == saltAndHash[1];
     }
 }

@@ -12,5 +12,6 @@ public class SignInTests
 
         await browser.SignIn();
         Assert.EndsWith("/MasterForms/frmDataTypeMaster.aspx", browser.Url);
+        Assert.NotEqual("admin123", await DataTypeMasterTests.Sql("SELECT UserPassword FROM tbUser WHERE UserName = 'admin'"));
     }
 }
