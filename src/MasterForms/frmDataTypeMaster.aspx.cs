@@ -141,12 +141,12 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
 
                     if (dbobj.dbManager.Parameters[3].Value.ToString().Trim() == "0")
                     {
-                        if (Convert.ToString(dbobj.dbManager.Parameters[4].Value.ToString().Trim()) != "")
+                        if (dbobj.dbManager.Parameters[4].Value.ToString().Trim() != "")
                         {
-                            newDataTypeid = Convert.ToInt32(Convert.ToString(dbobj.dbManager.Parameters[4].Value.ToString().Trim()));
+                            newDataTypeid = Convert.ToInt32(dbobj.dbManager.Parameters[4].Value.ToString().Trim());
                         }
 
-                        if (Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()) != "")
+                        if (dbobj.dbManager.Parameters[5].Value.ToString().Trim() != "")
                         {
                             stroperation = dbobj.dbManager.Parameters[5].Value.ToString().Trim();
                         }
@@ -251,12 +251,12 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
 
             if (dbobj.dbManager.Parameters[3].Value.ToString().Trim() == "1")
             {
-                if (Convert.ToString(dbobj.dbManager.Parameters[4].Value.ToString().Trim()) != "")
+                if (dbobj.dbManager.Parameters[4].Value.ToString().Trim() != "")
                 {
-                    newDataTypeid = Convert.ToInt32(Convert.ToString(dbobj.dbManager.Parameters[4].Value.ToString().Trim()));
+                    newDataTypeid = Convert.ToInt32(dbobj.dbManager.Parameters[4].Value.ToString().Trim());
                 }
 
-                if (Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()) != "")
+                if (dbobj.dbManager.Parameters[5].Value.ToString().Trim() != "")
                 {
                     stroperation = dbobj.dbManager.Parameters[5].Value.ToString().Trim();
                 }
@@ -321,12 +321,12 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
             string MessageText = string.Empty;
             if (dbobj.dbManager.Parameters[3].Value.ToString().Trim() == "1")
             {
-                if (Convert.ToString(dbobj.dbManager.Parameters[4].Value.ToString().Trim()) != "")
+                if (dbobj.dbManager.Parameters[4].Value.ToString().Trim() != "")
                 {
-                    newDataTypeid = Convert.ToInt32(Convert.ToString(dbobj.dbManager.Parameters[4].Value.ToString().Trim()));
+                    newDataTypeid = Convert.ToInt32(dbobj.dbManager.Parameters[4].Value.ToString().Trim());
                 }
 
-                if (Convert.ToString(dbobj.dbManager.Parameters[5].Value.ToString().Trim()) != "")
+                if (dbobj.dbManager.Parameters[5].Value.ToString().Trim() != "")
                 {
                     stroperation = dbobj.dbManager.Parameters[5].Value.ToString().Trim();
                 }
@@ -366,7 +366,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
 
     protected void gdvDataTypes_RowCommand(object sender, GridViewCommandEventArgs e)
     {
-        if (e.CommandName.ToString().Trim() == "View")
+        if (e.CommandName.Trim() == "View")
         {
             int intDataTypeID = Convert.ToInt32(e.CommandArgument);
             ViewState["DataTypeId"] = Convert.ToString(intDataTypeID);
