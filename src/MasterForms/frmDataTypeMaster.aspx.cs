@@ -42,7 +42,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
             gdvDataTypes.DataSource = null;
             gdvDataTypes.DataBind();
 
-            DataSet dsetShowData = new DataSet();
+            DataSet dsetShowData;
             dbobj.dbManager.Open();
             dbobj.dbManager.CreateParameters(7);
             dbobj.dbManager.AddParameters(0, "@flag", 2, ParameterDirection.Input, 0);
@@ -57,8 +57,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
             {
                 if (dsetShowData.Tables[0].Rows.Count > 0)
                 {
-                    DataView myDataView = new DataView();
-                    myDataView = dsetShowData.Tables[0].DefaultView;
+                    DataView myDataView = dsetShowData.Tables[0].DefaultView;
 
                     if (sortExp != string.Empty)
                     {
@@ -198,7 +197,7 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
     {
         try
         {
-            DataSet dsetShowData = new DataSet();
+            DataSet dsetShowData;
             dbobj.dbManager.Open();
             dbobj.dbManager.CreateParameters(7);
             dbobj.dbManager.AddParameters(0, "@flag", 3, ParameterDirection.Input, 0);
