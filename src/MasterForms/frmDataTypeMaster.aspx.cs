@@ -150,10 +150,10 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
                             stroperation = dbobj.dbManager.Parameters[5].Value.ToString().Trim();
                         }
 
-                        clsFunction clsFunctiong = new clsFunction();
+                        clsFunction objFunction = new clsFunction();
                         DateTime currentTime = DateTime.Now;
                         String strDate = currentTime.ToString("MM/dd/yy HH:mm");
-                        clsFunctiong.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.OtherItems), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Deleted), "Deleted");
+                        objFunction.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.OtherItems), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Deleted), "Deleted");
 
                     }
 
@@ -260,10 +260,10 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
                     stroperation = dbobj.dbManager.Parameters[5].Value.ToString().Trim();
                 }
 
-                clsFunction clsFunctiong = new clsFunction();
+                clsFunction objFunction = new clsFunction();
                 DateTime currentTime = DateTime.Now;
                 String strDate = currentTime.ToString("MM/dd/yy HH:mm");
-                clsFunctiong.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.DataTypes ), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.New), "Received");
+                objFunction.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.DataTypes ), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.New), "Received");
                 pnlNewDataType.Style.Add("display", "none");
                 pnlUpdateDataType.Style.Add("display", "none");
 
@@ -330,10 +330,10 @@ public partial class MasterForms_frmDataTypeMaster : System.Web.UI.Page
                     stroperation = dbobj.dbManager.Parameters[5].Value.ToString().Trim();
                 }
 
-                clsFunction clsFunctiong = new clsFunction();
+                clsFunction objFunction = new clsFunction();
                 DateTime currentTime = DateTime.Now;
                 String strDate = currentTime.ToString("MM/dd/yy HH:mm");
-                clsFunctiong.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.Location), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Update), "Received");
+                objFunction.Insert_AuditData(Convert.ToInt32(Session["UserId"]), strDate, Convert.ToInt32(clsFunction.eActionCategory.Location), newDataTypeid, stroperation, Convert.ToInt32(clsFunction.eActionComment.Update), "Received");
                 ViewState["DataTypeId"] = "";
                 dbobj.dbManager.CommitTransaction();
                 
